@@ -59,6 +59,7 @@ namespace Evritra.Voice.XmlyModel.Channel
 
                 if (this._tcpClient.Connected)
                 {
+                    this._channelState = ChannelState.Connectted;
                     if (this.ChannelStateChange != null)
                         this.ChannelStateChange(this, ChannelState.Connectted);
                     this._tcpClient.GetStream().BeginRead(this._readBuffer, 0, READ_BUFFER_SIZE, TcpReadCallback, null);
