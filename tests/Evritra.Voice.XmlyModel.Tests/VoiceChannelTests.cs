@@ -60,7 +60,7 @@ namespace Evritra.Voice.XmlyModel.Tests
             return ChannelPackage.PackageBuffer(1, encrypt, VoiceChannel.FLAG_APP, content, content.Length);
         }
 
-        private T Next<T>(BlockingCollection<T> events)
+        private static T Next<T>(BlockingCollection<T> events)
         {
             T item;
             Assert.True(events.TryTake(out item, Timeout), "no event in time");
