@@ -93,6 +93,7 @@ namespace Evritra.Voice.XmlyModel.Channel
                     var bytes = Encoding.UTF8.GetBytes(message);
                     var data = ChannelPackage.PackageBuffer(1, 0, FLAG_APP, bytes, bytes.Length);
                     this._tcpClient.GetStream().Write(data, 0, data.Length);
+                    return true;
                 }
             }
             catch (Exception ex)
@@ -101,7 +102,7 @@ namespace Evritra.Voice.XmlyModel.Channel
 
                 return false;
             }
-            return true;
+            return false;
         }
 
         private void TcpReadCallback(IAsyncResult ar)

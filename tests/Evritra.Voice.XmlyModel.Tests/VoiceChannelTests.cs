@@ -80,6 +80,7 @@ namespace Evritra.Voice.XmlyModel.Tests
         [Fact]
         public void SendMessageConnectsByItselfAndWritesHeaderAndUtf8Text()
         {
+            Assert.False(_channel.SendMessage("nobody listens"));
             Listen();
             const string text = "播放 新闻";
             Assert.True(_channel.SendMessage(text));
