@@ -8,7 +8,7 @@ namespace Evritra.Voice.XmlyModel.Channel
     {
         public byte flag; //校验值
         public byte type; //数据类型 1 -> string 数据
-        public byte encrypt;//加密方式, 0 clear data(明文), 1 aeg encrypt(AEG加密数据)
+        public byte encrypt;//加密方式, 0 clear data(明文), 1 aes encrypt(AES加密数据)
         public byte reserve0;
         public Int32 contentLength; //数据长度
     };
@@ -55,7 +55,7 @@ namespace Evritra.Voice.XmlyModel.Channel
 
             Buffer.BlockCopy(buffer, ChannelPackage.HeaderSize, content, 0, hdr.contentLength);
 
-            if (hdr.encrypt == (byte)1)
+            if (hdr.encrypt == 1)
             {
                 content = EncryptHelper.Instance.Decrypt(content);
             }
@@ -75,7 +75,7 @@ namespace Evritra.Voice.XmlyModel.Channel
 
             Buffer.BlockCopy(buffer, ChannelPackage.HeaderSize, content, 0, hdr.contentLength);
 
-            if (hdr.encrypt == (byte)1)
+            if (hdr.encrypt == 1)
             {
                 content = EncryptHelper.Instance.Decrypt(content, -1);
             }
