@@ -69,9 +69,9 @@ namespace Evritra.Voice.XmlyModel.Channel
 
             if (length < 0)
                 length = data.Length;
-            ICryptoTransform desEncrypt = aesManage.CreateEncryptor();
-            byte[] result = desEncrypt.TransformFinalBlock(data, 0, length);
-            desEncrypt.Dispose();
+            ICryptoTransform encryptor = aesManage.CreateEncryptor();
+            byte[] result = encryptor.TransformFinalBlock(data, 0, length);
+            encryptor.Dispose();
 
             return result;
         }
@@ -86,9 +86,9 @@ namespace Evritra.Voice.XmlyModel.Channel
 
             try
             {
-                ICryptoTransform desDecrypt = this.aesManage.CreateDecryptor();
-                byte[] result = desDecrypt.TransformFinalBlock(data, 0, length);
-                desDecrypt.Dispose();
+                ICryptoTransform decryptor = this.aesManage.CreateDecryptor();
+                byte[] result = decryptor.TransformFinalBlock(data, 0, length);
+                decryptor.Dispose();
 
                 return result;
             }
