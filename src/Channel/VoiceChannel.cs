@@ -54,7 +54,7 @@ namespace Evritra.Voice.XmlyModel.Channel
                 }
                 if (this._tcpClient.Connected == false)
                 {
-                    this._tcpClient.Connect(new IPAddress(new byte[] { 127, 0, 0, 1 }), VODVOICE_CHANNEL_PORT);
+                    this._tcpClient.Connect(IPAddress.Loopback, VODVOICE_CHANNEL_PORT);
                 }
 
                 if (this._tcpClient.Connected)
